@@ -1,0 +1,35 @@
+namespace ValtaRo.SDK.NativeStore
+{
+    using PM.Utils;
+    using Valtanix.Native;
+    using Valtanix.Serialization.Json;
+    using System.Collections.Generic;
+    using System.Text;
+
+    public class GooglePlayStoreValidator : AndroidNativeStoreValidator
+    {
+        protected override string GetServerUrl()
+        => "https://iap-validation.example/iap/android/v1/";
+
+        protected override byte[] GetPayload(IPurchaseArgs args, out string salt)
+        {
+            // 20 random characters. The reply must return them unchanged.
+            salt = PMUtils.RandomString(20);
+
+            var payload = new Dictionary<string, object>()
+            {
+                { "productId", args.ProductInfo.ProductId },
+                { "token", args.PurchaseToken },
+                { "configId", PluginManager.GetParameter("PM_IAP_VER_ID") },
+
+                { "salt", salt },
+                { "base_cost", $"{args.ProductInfo.ProductId}:{args.ProductInfo.PriceAmount}" },
+                { "currency", args.ProductInfo.CurrencyCode },
+                { "country", PluginManager.GetDeviceLocalization() }
+            };
+
+            var json = Json.SerializeToString(payload);
+            return Encoding.UTF8.GetBytes(json);
+        }
+    }
+}
