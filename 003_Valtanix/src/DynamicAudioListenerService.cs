@@ -3,6 +3,8 @@ using UnityEngine.SceneManagement;
 
 namespace Valtanix {
     public class DynamicAudioListenerService : CoreService, DynamicAudioListener {
+        private GameObject gameObject;
+
         protected override void Initialize() {
             gameObject = new GameObject("DynamicAudioListener");
             gameObject.AddComponent<AudioListener>();

@@ -56,22 +56,20 @@ namespace Valtanix.TestPlugins.Social
             loginEvent = new TestConfig.TestEvent
             {
                 SuccessAction = () => { if (LoginSuccess != null) LoginSuccess(loginResult); },
-                FailAction = LoginFail
+                FailAction = () => { if (LoginFail != null) LoginFail(); }
             };
 
-            // These assign the delegates current at Initialize time; handlers subscribed to
-            // InviteSuccess, InviteFail, AppRequestSuccess or AppRequestFail later are not called
-            // through this event.
+            // Wrapped the same way, so handlers subscribed after Initialize are called too.
             inviteEvent = new TestConfig.TestEvent
             {
-                SuccessAction = InviteSuccess,
-                FailAction = InviteFail
+                SuccessAction = () => { if (InviteSuccess != null) InviteSuccess(); },
+                FailAction = () => { if (InviteFail != null) InviteFail(); }
             };
 
             appRequestEvent = new TestConfig.TestEvent
             {
-                SuccessAction = AppRequestSuccess,
-                FailAction = AppRequestFail
+                SuccessAction = () => { if (AppRequestSuccess != null) AppRequestSuccess(); },
+                FailAction = () => { if (AppRequestFail != null) AppRequestFail(); }
             };
 
             // Initialized fires only when the config marks Facebook as initialized; otherwise it
@@ -126,8 +124,7 @@ namespace Valtanix.TestPlugins.Social
         }
 
         /// <summary>
-        /// The logged-in flag is set to true before the configured result is applied, so it stays
-        /// true even when loginResult is a failure.
+        /// The logged-in flag follows the configured result before that result is raised.
         /// </summary>
         public void Login()
         {
@@ -137,7 +134,7 @@ namespace Valtanix.TestPlugins.Social
                 {
                     if (config != null)
                     {
-                        config.social.facebook.isLoggedIn = true;
+                        config.social.facebook.isLoggedIn = config.social.facebook.loginResult == ActionResult.Success;
                         loginEvent.PerformAction(config.social.facebook.loginResult);
                     }
                     else

@@ -196,7 +196,7 @@ namespace Valtanix.TestPlugins.Store
         {
             if (config != null)
             {
-                // Uses the per-item override when present, unlike GetItemPrice.
+                // Uses the per-item override when present.
                 return string.Format(config.store.defaultFormattedPriceFormat, GetInappConfigPrice(itemId));
             }
 
@@ -233,13 +233,13 @@ namespace Valtanix.TestPlugins.Store
         }
 
         /// <summary>
-        /// Always returns the default price and ignores per-item overrides.
+        /// Returns the per-item override when present, like the formatted prices.
         /// </summary>
         public string GetItemPrice(string itemId)
         {
             if (config != null)
             {
-                return config.store.defaultPrice;
+                return GetInappConfigPrice(itemId);
             }
 
             return "0.99";
