@@ -121,11 +121,11 @@ namespace UnityEngine
             {
                 Destroy(child.gameObject);
             }
-            transform.SetParent(null);
             foreach (var component in components.ToList())
             {
                 Destroy(component);
             }
+            transform.SetParent(null);
             Engine.gameObjects.Remove(this);
         }
 
