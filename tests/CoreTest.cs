@@ -49,7 +49,7 @@ namespace Tests
             Assert.True(Engine.RunUntil(condition, seconds), "timed out");
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Application.logMessageReceived -= OnLog;
             if (Core.Config != null)

@@ -6,7 +6,6 @@ using UnityEngine;
 using Valtanix;
 using Valtanix.Plugins;
 using Valtanix.Plugins.GameServices;
-using Valtanix.Plugins.Privacy;
 using Valtanix.Plugins.Sys;
 using Valtanix.Plugins.Tracking;
 using Valtanix.Serialization.Json;
@@ -70,9 +69,9 @@ namespace Tests
         {
             StartCore();
             Assert.True(Plugins.Privacy.ConsentsReady);
-            Assert.True(Plugins.Privacy.HasConsent(ConsentType.Advertisements));
-            Assert.False(Plugins.Privacy.HasConsent(ConsentType.Analytics));
-            Assert.False(Plugins.Privacy.HasConsent(ConsentType.Multiplayer));
+            Assert.True(Plugins.Privacy.HasConsent(Valtanix.Plugins.Privacy.ConsentType.Advertisements));
+            Assert.False(Plugins.Privacy.HasConsent(Valtanix.Plugins.Privacy.ConsentType.Analytics));
+            Assert.False(Plugins.Privacy.HasConsent(Valtanix.Plugins.Privacy.ConsentType.Multiplayer));
 
             Assert.Single(Plugins.PushNotification.Notifications);
             Assert.Equal("test-push-token", Plugins.PushNotification.PushToken);

@@ -42,6 +42,53 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 	void OnTouchesDisable()
 	{}
 
+	#region Tapjoy SDK events
+
+	// The SDK raises its callbacks for every placement; each provider listens while it exists.
+	void Awake()
+	{
+		TJPlacement.OnRequestSuccess += OnPlacementRequestSuccess;
+		TJPlacement.OnContentReady += OnPlacementContentReady;
+		TJPlacement.OnRequestFailure += OnPlacementRequestFailure;
+		TJPlacement.OnContentShow += OnPlacementContentShow;
+		TJPlacement.OnContentDismiss += OnPlacementContentDismiss;
+		Tapjoy.OnConnectSuccess += TapjoyConnectInitSuccess;
+		Tapjoy.OnConnectFailure += TapjoyConnectInitFail;
+		Tapjoy.OnVideoStart += HandleVideoAdStarted;
+		Tapjoy.OnVideoError += HandleVideoAdFailed;
+		Tapjoy.OnVideoComplete += HandleVideoAdCompleted;
+		Tapjoy.OnGetCurrencyBalanceResponse += HandleGetTapPointsSucceeded;
+		Tapjoy.OnGetCurrencyBalanceResponseFailure += HandleGetTapPointsFailed;
+		Tapjoy.OnSpendCurrencyResponse += HandleSpendTapPointsSucceeded;
+		Tapjoy.OnSpendCurrencyResponseFailure += HandleSpendTapPointsFailed;
+		Tapjoy.OnAwardCurrencyResponse += HandleAwardTapPointsSucceeded;
+		Tapjoy.OnAwardCurrencyResponseFailure += HandleAwardTapPointsFailed;
+		Tapjoy.OnEarnedCurrency += HandleTapPointsEarned;
+	}
+
+	void OnDestroy()
+	{
+		TJPlacement.OnRequestSuccess -= OnPlacementRequestSuccess;
+		TJPlacement.OnContentReady -= OnPlacementContentReady;
+		TJPlacement.OnRequestFailure -= OnPlacementRequestFailure;
+		TJPlacement.OnContentShow -= OnPlacementContentShow;
+		TJPlacement.OnContentDismiss -= OnPlacementContentDismiss;
+		Tapjoy.OnConnectSuccess -= TapjoyConnectInitSuccess;
+		Tapjoy.OnConnectFailure -= TapjoyConnectInitFail;
+		Tapjoy.OnVideoStart -= HandleVideoAdStarted;
+		Tapjoy.OnVideoError -= HandleVideoAdFailed;
+		Tapjoy.OnVideoComplete -= HandleVideoAdCompleted;
+		Tapjoy.OnGetCurrencyBalanceResponse -= HandleGetTapPointsSucceeded;
+		Tapjoy.OnGetCurrencyBalanceResponseFailure -= HandleGetTapPointsFailed;
+		Tapjoy.OnSpendCurrencyResponse -= HandleSpendTapPointsSucceeded;
+		Tapjoy.OnSpendCurrencyResponseFailure -= HandleSpendTapPointsFailed;
+		Tapjoy.OnAwardCurrencyResponse -= HandleAwardTapPointsSucceeded;
+		Tapjoy.OnAwardCurrencyResponseFailure -= HandleAwardTapPointsFailed;
+		Tapjoy.OnEarnedCurrency -= HandleTapPointsEarned;
+	}
+
+	#endregion
+
 	public void OnPlacementRequestSuccess(TJPlacement tapjoyPlacement)
 	{
 		if (BribeRio.DEBUG) BribeRio.Info("C#: OnPlacementRequestSuccess, for event: " + tapjoyPlacement.GetName());

@@ -69,6 +69,7 @@ using GARRILIA.Utils;
             }
             else
             {
+                isCloudSaveWorking = false;
                 NativeDataStorage.SetState(NativeDataStorage.SystemState.OfflineMode);
                 NativeDataStorage.ReportError(AndroidNativeDataStorage.GetErrorType(status));
             }
