@@ -35,6 +35,8 @@ namespace StandIns
 
         public int Requests { get; private set; }
 
+        public JObject LastRequest { get; private set; }
+
         /// <summary>
         /// From now on replies are paid and signed with the key; salt, when given, is sent in place
         /// of the request's.
@@ -66,7 +68,8 @@ namespace StandIns
                 Requests++;
                 using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                 {
-                    var reply = Answer(JObject.Parse(reader.ReadToEnd()));
+                    LastRequest = JObject.Parse(reader.ReadToEnd());
+                    var reply = Answer(LastRequest);
                     context.Response.OutputStream.Write(reply, 0, reply.Length);
                 }
                 context.Response.Close();
