@@ -16,11 +16,7 @@ public static class PluginManager
 
     public static void Initialize(IDictionary<string, string> appSettings)
     {
-        localParameters.Clear();
-        foreach (var setting in appSettings)
-        {
-            localParameters[setting.Key] = setting.Value;
-        }
+        Replace(localParameters, appSettings);
     }
 
     /// <summary>
@@ -70,10 +66,15 @@ public static class PluginManager
 
     internal static void SetRemoteConfiguration(IDictionary<string, string> configuration)
     {
-        remoteParameters.Clear();
-        foreach (var parameter in configuration)
+        Replace(remoteParameters, configuration);
+    }
+
+    private static void Replace(Dictionary<string, string> parameters, IDictionary<string, string> values)
+    {
+        parameters.Clear();
+        foreach (var value in values)
         {
-            remoteParameters[parameter.Key] = parameter.Value;
+            parameters[value.Key] = value.Value;
         }
     }
 }
