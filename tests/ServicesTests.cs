@@ -165,7 +165,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AudioListenerSitsAtTheSceneOriginAndFollowsItsTarget()
+        public void AudioListenerSitsAtTheSceneOriginFollowsItsTargetAndGoesAtStop()
         {
             var listener = new DynamicAudioListenerService();
             StartCore(null, listener);
@@ -184,7 +184,9 @@ namespace Tests
             Assert.Null(listenerObject.transform.parent);
             Assert.Equal(Vector3.zero, listenerObject.transform.position);
             UnityEngine.Object.Destroy(target);
-            UnityEngine.Object.Destroy(listenerObject);
+
+            Core.Stop();
+            Assert.Null(GameObject.Find("DynamicAudioListener"));
         }
     }
 }

@@ -12,15 +12,17 @@ namespace Tests
             var testPlugins = new Valtanix.TestPlugins.TestPluginsService();
             bool inReviewAtInitialized = true;
             string pushTokenAtInitialized = null;
+            bool initializedAtInitialized = false;
             testPlugins.Initialized += () =>
             {
+                initializedAtInitialized = ((Valtanix.Plugins.IPluginsService)testPlugins).IsInitialized;
                 inReviewAtInitialized = testPlugins.Config.IsInReview();
                 pushTokenAtInitialized = testPlugins.PushNotification.PushToken;
             };
             Core.Start(ConfigPath, testPlugins);
             Assert.False(inReviewAtInitialized);
             Assert.Equal("test-push-token", pushTokenAtInitialized);
-            Assert.True(((Valtanix.Plugins.IPluginsService)testPlugins).IsInitialized);
+            Assert.True(initializedAtInitialized);
 
             string shown = null;
             testPlugins.Ads.Banner.BannerShowSuccess += variant => shown = variant;

@@ -36,7 +36,7 @@ namespace Tests
             var purchase = new AndroidJavaObject("com.valtaro.sdk.Purchase");
             purchase.Set("productId", "coins_small");
             purchase.Set("purchaseToken", "token-1");
-            purchase.Set("priceAmount", 0.99m);
+            purchase.Set("priceAmount", 0.99);
             purchase.Set("currencyCode", "USD");
             purchase.Set("verifyUrl", "https://verify.example.invalid/1");
             return purchase;
@@ -136,9 +136,9 @@ namespace Tests
             Assert.Contains("Application.OpenURL market://details?id=com.valtaro.game", Logs);
             Assert.Contains("Application.OpenURL samsungapps://ProductDetail/com.valtaro.game", Logs);
             Assert.False(googlePlay.IsTestMode);
-            Assert.False(samsung.IsTestMode);
-            PluginManager.Initialize(new Dictionary<string, string> { { "SAMSUNG_STORE_MODE", "PRODUCTION" } });
             Assert.True(samsung.IsTestMode);
+            PluginManager.Initialize(new Dictionary<string, string> { { "SAMSUNG_STORE_MODE", "PRODUCTION" } });
+            Assert.False(samsung.IsTestMode);
         }
     }
 }

@@ -18,6 +18,9 @@ namespace Tests
             tapjoy.InterstitialCachedSuccessfulEvent += tag => events.Add("interstitial cached");
             tapjoy.InterstitialCachedFailEvent += tag => events.Add("interstitial cache failed");
             tapjoy.InterstitialDisplayEvent += tag => events.Add("interstitial display");
+            tapjoy.EndOfAdEvent += () => events.Add("end of ad");
+            tapjoy.TouchesDisableEvent += () => events.Add("touches off");
+            tapjoy.TouchesEnableEvent += () => events.Add("touches on");
             tapjoy.GetVideoRequestEvent += (tag, variant) => events.Add("video request");
             tapjoy.VideoCachedSuccessfulEvent += tag => events.Add("video cached");
             tapjoy.VideoCachedFailEvent += tag => events.Add("video cache failed");
@@ -103,14 +106,24 @@ namespace Tests
         }
 
         [Fact]
-        public void InterstitialIsCachedThenShown()
+        public void InterstitialIsCachedShownAndCachedAnewAfterItsEnd()
         {
             Start();
             Assert.False(tapjoy.ShowAd("menu"));
-            RunUntil(tapjoy.IsInterstitialCached);
-            Assert.Equal(new[] { "interstitial cached" }, events);
-            Assert.True(tapjoy.ShowAd("menu"));
-            Assert.Contains("interstitial display", events);
+            for (int i = 0; i < 2; i++)
+            {
+                RunUntil(tapjoy.IsInterstitialCached);
+                Assert.True(tapjoy.ShowAd("menu"));
+                Assert.True(tapjoy.IsAdShowed);
+                RunUntil(() => events.Contains("end of ad"));
+                // The stand-in plays every content as a video, and a completed video refills the video slot.
+                events.RemoveAll(e => e.StartsWith("video"));
+                Assert.Equal(new[] { "interstitial cached", "touches off", "interstitial display", "touches on", "end of ad" }, events);
+                Assert.False(tapjoy.IsAdShowed);
+                Assert.False(tapjoy.IsInterstitialCached());
+                events.Clear();
+                tapjoy.CacheInterstitial("menu");
+            }
         }
 
         [Fact]
@@ -142,6 +155,11 @@ namespace Tests
             Assert.False(tapjoy.ShowAdWithLocation("level_end"));
             RunUntil(() => events.Contains("interstitial cached"));
             Assert.True(tapjoy.ShowAdWithLocation("level_end"));
+            RunUntil(() => events.Contains("end of ad"));
+            Assert.False(tapjoy.IsAdShowed);
+            Assert.False(tapjoy.ShowAdWithLocation("level_end"));
+            RunUntil(() => events.FindAll(e => e == "interstitial cached").Count == 2);
+            Assert.True(tapjoy.ShowAdWithLocation("level_end"));
         }
 
         [Fact]
@@ -160,6 +178,8 @@ namespace Tests
             Tapjoy.OnGetCurrencyBalanceResponse -= onBalance;
             Assert.True(balance > 0);
             Assert.DoesNotContain("video fail", events);
+            Assert.Equal(new[] { "touches off", "reward 1" }, events.GetRange(2, 2));
+            RunUntil(() => events.Contains("touches on"));
         }
 
         [Fact]

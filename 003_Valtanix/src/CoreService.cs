@@ -13,10 +13,13 @@ namespace Valtanix
 
         protected abstract void Deinitialize();
 
+        /// <summary>
+        /// IsInitialized is set first, so handlers that Initialize raises already read true.
+        /// </summary>
         internal void InitializeService()
         {
-            Initialize();
             IsInitialized = true;
+            Initialize();
         }
 
         internal void DeinitializeService()

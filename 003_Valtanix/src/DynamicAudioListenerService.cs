@@ -13,6 +13,7 @@ namespace Valtanix {
         }
 
         protected override void Deinitialize() {
+            Object.Destroy(gameObject);
         }
 
         public void Reset() {

@@ -37,10 +37,20 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 	public event Action TouchesDisableEvent;
 
 	void OnTouchesEnable()
-	{}
+	{
+		if (TouchesEnableEvent != null)
+		{
+			TouchesEnableEvent();
+		}
+	}
 
 	void OnTouchesDisable()
-	{}
+	{
+		if (TouchesDisableEvent != null)
+		{
+			TouchesDisableEvent();
+		}
+	}
 
 	#region Tapjoy SDK events
 
@@ -270,7 +280,29 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
     }
 
 	public void OnPlacementContentDismiss(TJPlacement tapjoyPlacement)
-    {}
+    {
+		if (BribeRio.DEBUG) BribeRio.Info("C#: ContentDidDisappear for event: " + tapjoyPlacement.GetName());
+
+		OnTouchesEnable();
+
+		// A shown interstitial is used up, so the next cache asks for a new one.
+		if (fullscreenAdPlacement != null && tapjoyPlacement.GetName() == fullscreenAdPlacement.GetName())
+		{
+			hasCachedInterstitial = false;
+			isAdShow = false;
+			OnEndOfAd();
+		}
+		else if (fullscreenAdPlacementCustom != null && tapjoyPlacement.GetName() == fullscreenAdPlacementCustom.GetName())
+		{
+			hasCachedInterstitialCustom = false;
+			isAdShow = false;
+			OnEndOfAd();
+		}
+		else
+		{
+			HandleViewClosed();
+		}
+    }
 
 
 	public void TapjoyConnectInitSuccess()
@@ -549,6 +581,7 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 
 			if (fullscreenAdPlacement.IsContentReady())
 			{
+				isAdShow = true;
 				fullscreenAdPlacement.ShowContent();
 			}
 			else
@@ -606,6 +639,7 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 			
 			if (fullscreenAdPlacementCustom.IsContentReady())
 			{
+				isAdShow = true;
 				fullscreenAdPlacementCustom.ShowContent();
 			}
 			else

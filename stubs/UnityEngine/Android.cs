@@ -81,6 +81,10 @@ namespace UnityEngine
 
         public T Get<T>(string fieldName)
         {
+            if (typeof(T) == typeof(decimal))
+            {
+                throw new ArgumentException("A Java field has no decimal type: " + fieldName);
+            }
             object value;
             return fields.TryGetValue(fieldName, out value) ? (T)value : default(T);
         }

@@ -68,7 +68,8 @@ namespace ValtaRo.SDK.NativeStore
         }
 
         /// <summary>
-        /// Reads the Java purchase object's fields.
+        /// Reads the Java purchase object's fields. Java has no decimal, so the price comes as a
+        /// double.
         /// </summary>
         protected AndroidPurchaseInfo(AndroidNativeStoreService service, AndroidJavaObject javaObject)
         {
@@ -76,7 +77,7 @@ namespace ValtaRo.SDK.NativeStore
             ProductId = javaObject.Get<string>("productId");
             PurchaseToken = javaObject.Get<string>("purchaseToken");
             Restored = javaObject.Get<bool>("restored");
-            ProductInfo = new AndroidProductInfo(ProductId, javaObject.Get<decimal>("priceAmount"), javaObject.Get<string>("currencyCode"));
+            ProductInfo = new AndroidProductInfo(ProductId, (decimal)javaObject.Get<double>("priceAmount"), javaObject.Get<string>("currencyCode"));
         }
 
         internal AndroidPurchaseInfo(AndroidNativeStoreService service, ConsumeArgs args) : this(service, args.ProductId)
