@@ -165,6 +165,19 @@ namespace Tests
         }
 
         [Fact]
+        public void PluginsStartAndStopWithoutTheirConfigSection()
+        {
+            var path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, "{}");
+            var testPlugins = new Valtanix.TestPlugins.TestPluginsService();
+            Core.Start(path, testPlugins);
+            Assert.True(((IPluginsService)testPlugins).IsInitialized);
+            Assert.Equal("Player1", testPlugins.GameServices.GetPlayerName());
+            Core.Stop();
+            Assert.False(((IPluginsService)testPlugins).IsInitialized);
+        }
+
+        [Fact]
         public void AudioListenerSitsAtTheSceneOriginFollowsItsTargetAndGoesAtStop()
         {
             var listener = new DynamicAudioListenerService();

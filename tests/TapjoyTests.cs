@@ -127,6 +127,17 @@ namespace Tests
         }
 
         [Fact]
+        public void InterstitialNoLongerReadyIsNotReportedShown()
+        {
+            Start();
+            tapjoy.CacheInterstitial("menu");
+            RunUntil(tapjoy.IsInterstitialCached);
+            Assert.True(tapjoy.ShowAd("menu"));
+            Assert.False(tapjoy.ShowAd("menu"));
+            Assert.Equal(new[] { "interstitial cached", "touches off", "interstitial display", "touches off", "touches on" }, events.FindAll(e => !e.StartsWith("video")));
+        }
+
+        [Fact]
         public void InterstitialNeedsTheAdvertisementsConsent()
         {
             Start();
@@ -180,6 +191,16 @@ namespace Tests
             Assert.DoesNotContain("video fail", events);
             Assert.Equal(new[] { "touches off", "reward 1" }, events.GetRange(2, 2));
             RunUntil(() => events.Contains("touches on"));
+        }
+
+        [Fact]
+        public void CachingAgainKeepsTheReadyVideo()
+        {
+            Start();
+            CacheVideo();
+            tapjoy.CacheVideo("shop");
+            Assert.True(tapjoy.IsVideoAvailable());
+            Assert.Single(events.FindAll(e => e == "video request"));
         }
 
         [Fact]

@@ -347,10 +347,16 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
     	// isVideoDisplayed from the show that just ended.
     	HandleViewClosed();
 
+		// A primary slot that still holds ready content is kept; CacheVideo refills the second slot.
+		if (videoAdContent && videoAdPlacement.IsContentReady())
+		{
+			return;
+		}
+
 		whileCacheVideo = true;
 		videoAdContent = false;
-		// A completed video always refills the primary "video_unit" slot, whichever placement was
-		// shown.
+		// Otherwise a completed video refills the primary "video_unit" slot, whichever placement
+		// was shown.
 		videoAdPlacement = TJPlacement.CreatePlacement("video_unit");
 		videoAdPlacement.RequestContent();
 	}
@@ -569,7 +575,8 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 		}
 
 		// Showing needs content flagged and no request in flight. If that fails, a cache request
-		// starts and the caller gets false.
+		// starts and the caller gets false. Flagged content that is no longer ready is unflagged,
+		// touches come back on and the caller gets false.
 		if (hasCachedInterstitial && !whileCachingInterstitial)
 		{
 			if (!Tapjoy.IsConnected)
@@ -587,6 +594,9 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 			else
 			{
 				if (BribeRio.DEBUG) BribeRio.Info("-----> INTERSTITIAL NOT CACHED!!!! <-------");
+				hasCachedInterstitial = false;
+				OnTouchesEnable();
+				return false;
 			}
 
 			if (BribeRio.DEBUG) BribeRio.Info("SHOW TAPJOY AD end");
@@ -645,6 +655,9 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 			else
 			{
 				if (BribeRio.DEBUG) BribeRio.Info("-----> INTERSTITIAL NOT CACHED!!!! <-------");
+				hasCachedInterstitialCustom = false;
+				OnTouchesEnable();
+				return false;
 			}
 			
 			if (BribeRio.DEBUG) BribeRio.Info("SHOW TAPJOY AD end");
@@ -857,9 +870,9 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 			return;
 		}
 
-		// With both slots ready nothing is requested. When one slot is ready, the other one is
-		// filled. Otherwise the primary slot is requested.
-		if (videoAdContent && videoAdPlacement.IsContentReady() && enableSecondVideoPlacement && videoAdContent_2 && videoAdPlacement_2.IsContentReady())
+		// With the primary slot ready and the second one off or ready too, nothing is requested.
+		// When one slot is ready, the other one is filled. Otherwise the primary slot is requested.
+		if (videoAdContent && videoAdPlacement.IsContentReady() && (!enableSecondVideoPlacement || videoAdContent_2 && videoAdPlacement_2.IsContentReady()))
 		{
 			return;
 		}
@@ -1271,7 +1284,7 @@ public class TapjoyProvider : MonoBehaviour, IProvider, IProviderTracking, IAdsP
 		// comparison is case-sensitive.
 		if (PluginManager.GetRemoteParameter("PM_TJ_TRACK_IAP") != "FALSE")
 		{
-			Tapjoy.TrackPurchaseInAppleAppStore(productId, currencyCode, productPrice, transactionId, null);
+			Tapjoy.TrackPurchaseInAppleAppStore(productId, currencyCode, productPrice, transactionId, campaignId);
 		}
 	}
 

@@ -146,9 +146,8 @@ namespace Valtanix.TestPlugins.Adverts
             // With no config the banner always succeeds after the same delay.
             if (config != null)
             {
-                // Each Show replaces this field. The delayed callback reads the field when it
-                // fires, so a second Show inside the delay makes both pending callbacks run the
-                // newer event.
+                // Each Show replaces this field; its delayed callback keeps its own event, so a
+                // second Show inside the delay does not change what the first one reports.
                 showEvent = new TestEvent
                 {
                     SuccessAction = () =>
@@ -171,7 +170,8 @@ namespace Valtanix.TestPlugins.Adverts
                         }
                     }
                 };
-                Utils.InvokeAfterRealtimeRandom(() => { showEvent.PerformAction(config.ads.banner.showBannerResult); }, 0.2f, 0.5f);
+                var pendingEvent = showEvent;
+                Utils.InvokeAfterRealtimeRandom(() => { pendingEvent.PerformAction(config.ads.banner.showBannerResult); }, 0.2f, 0.5f);
             }
             else
             {

@@ -89,7 +89,8 @@ namespace Valtanix.TestPlugins.Adverts
                         }
                     }
                 };
-                Utils.InvokeAfterRealtimeRandom(() => { showEvent.PerformAction(config.ads.interstitial.showInterstitialResult); }, 0.2f, 0.5f);
+                var pendingEvent = showEvent;
+                Utils.InvokeAfterRealtimeRandom(() => { pendingEvent.PerformAction(config.ads.interstitial.showInterstitialResult); }, 0.2f, 0.5f);
             }
             else
             {

@@ -107,7 +107,8 @@ namespace Valtanix.TestPlugins.Adverts
                         }
                     }
                 };
-                Utils.InvokeAfterRealtimeRandom(() => { showEvent.PerformAction(config.ads.video.showVideoResult); }, 0.2f, 0.5f);
+                var pendingEvent = showEvent;
+                Utils.InvokeAfterRealtimeRandom(() => { pendingEvent.PerformAction(config.ads.video.showVideoResult); }, 0.2f, 0.5f);
             }
             else
             {

@@ -56,9 +56,9 @@ namespace Valtanix.TestPlugins.Leaderboards
         {
             config = Core.Config.GetDeserializedPropertyTree<TestPluginsConfig>("testPlugins");
 
-            // config must be non-null here. Auto-login runs 1 second of real time after
-            // initialization.
-            if (config.gameServices.autoLoginOnInitialization)
+            // Auto-login runs 1 second of real time after initialization; with no config there is
+            // none.
+            if (config != null && config.gameServices.autoLoginOnInitialization)
             {
                 Core.MonoBehaviourHost.InvokeAfterRealtime(LogIn, 1.0f);
             }
@@ -67,7 +67,7 @@ namespace Valtanix.TestPlugins.Leaderboards
         public void Deinitialize()
         {
             // Cancels an auto-login that has not fired yet.
-            if (config.gameServices.autoLoginOnInitialization)
+            if (config != null && config.gameServices.autoLoginOnInitialization)
             {
                 Core.MonoBehaviourHost.CancelInvokeAfter(LogIn);
             }
@@ -142,7 +142,7 @@ namespace Valtanix.TestPlugins.Leaderboards
 
         public void LogOut()
         {
-            config.gameServices.isLoggedIn = false;
+            if (config != null) config.gameServices.isLoggedIn = false;
             if(LoggedOut != null)
             {
                 LoggedOut();
@@ -156,7 +156,7 @@ namespace Valtanix.TestPlugins.Leaderboards
 
         public bool IsAchivementCompleted(string achievementId)
         {
-            var achievementState = config.gameServices.achievementStates.FirstOrDefault(x => x.achievementId == achievementId);
+            var achievementState = config != null ? config.gameServices.achievementStates.FirstOrDefault(x => x.achievementId == achievementId) : null;
             if (achievementState != null)
             {
                 // Completed only when progress is within Mathf.Epsilon of 1.0. For example, 0.999

@@ -33,7 +33,7 @@ namespace Valtanix.TestPlugins.Privacy
 
         public void Initialize()
         {
-            privacyConfig = Core.Config.GetDeserializedPropertyTree<TestPluginsConfig>("testPlugins").privacyConfig;
+            privacyConfig = Core.Config.GetDeserializedPropertyTree<TestPluginsConfig>("testPlugins")?.privacyConfig;
         }
 
         public void Deinitialize()

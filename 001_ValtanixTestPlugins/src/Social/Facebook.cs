@@ -139,7 +139,6 @@ namespace Valtanix.TestPlugins.Social
                     }
                     else
                     {
-                        config.social.facebook.isLoggedIn = false;
                         loginEvent.PerformAction(ActionResult.Fail);
                     }
                 }, 0.2f, 0.5f);

@@ -39,8 +39,8 @@ namespace Valtanix.TestPlugins.Social
 
         public void OpenRatePage(Action<bool> callback = null)
         {
-            // A later call replaces the stored callback, so if two requests overlap, the earlier
-            // callback is not invoked.
+            // A later call replaces the stored callback; each pending result keeps the callback
+            // of its own call, so overlapping requests are each answered.
             ratingCallback = callback;
 
             // RatingPageOpened fires synchronously, before the delayed result.
@@ -51,31 +51,33 @@ namespace Valtanix.TestPlugins.Social
 
         private void ProcessRate()
         {
+            var callback = ratingCallback;
             if (config != null)
             {
                 showEvent = new TestEvent
                 {
                     SuccessAction = () =>
                     {
-                        if (ratingCallback != null) ratingCallback(true);
+                        if (callback != null) callback(true);
                         if (RatingSuccess != null) RatingSuccess();
 
                     },
                     FailAction = () =>
                     {
-                        if (ratingCallback != null) ratingCallback(false);
+                        if (callback != null) callback(false);
                         if (RatingFail != null) RatingFail();
                     }
                 };
 
-                Utils.InvokeAfterRealtimeRandom(() => { showEvent.PerformAction(config.social.rating.ratingResult); }, 0.2f, 0.5f);
+                var pendingEvent = showEvent;
+                Utils.InvokeAfterRealtimeRandom(() => { pendingEvent.PerformAction(config.social.rating.ratingResult); }, 0.2f, 0.5f);
             }
             else
             {
                 // With no config the rating always succeeds after 0.3–0.5 s.
                 Utils.InvokeAfterRealtimeRandom(() =>
                 {
-                    if (ratingCallback != null) ratingCallback(true);
+                    if (callback != null) callback(true);
                     if (RatingSuccess != null) RatingSuccess();
                 }, 0.3f, 0.5f);
             }

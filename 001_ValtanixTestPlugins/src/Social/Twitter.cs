@@ -61,8 +61,8 @@ namespace Valtanix.TestPlugins.Social
         }
 
         /// <summary>
-        /// The stored event is replaced on each call, but each delayed lambda reads the field when
-        /// it runs, so overlapping calls all fire the newest event with its user and callbacks.
+        /// The stored event is replaced on each call, and each delayed lambda keeps the event of its
+        /// own call, so overlapping calls each fire with their own user and callbacks.
         /// </summary>
         public void Follow(string twitterUser, Action<string> followSuccess = null, Action<string> followFail = null)
         {
@@ -83,15 +83,16 @@ namespace Valtanix.TestPlugins.Social
                     }
                 };
 
-                Utils.InvokeAfterRealtimeRandom(() => { followEvent.PerformAction(config.social.twitter.followResult); }, 0.2f, 0.5f);
+                var pendingEvent = followEvent;
+                Utils.InvokeAfterRealtimeRandom(() => { pendingEvent.PerformAction(config.social.twitter.followResult); }, 0.2f, 0.5f);
             }
             else
             {
-                // Without config only the per-call fail callback runs; the FollowFail event is not
-                // raised.
+                // Without config the follow fails: the per-call fail callback and FollowFail.
                 Utils.InvokeAfterRealtimeRandom(() =>
                 {
                     if (followFail != null) followFail(twitterUser);
+                    if (FollowFail != null) FollowFail(twitterUser);
                 }, 0.2f, 0.5f);
             }
         }
@@ -117,14 +118,15 @@ namespace Valtanix.TestPlugins.Social
                     }
                 };
 
-                Utils.InvokeAfterRealtimeRandom(() => { followCheckEvent.PerformAction(config.social.twitter.followCheckResult); }, 0.2f, 0.5f);
+                var pendingEvent = followCheckEvent;
+                Utils.InvokeAfterRealtimeRandom(() => { pendingEvent.PerformAction(config.social.twitter.followCheckResult); }, 0.2f, 0.5f);
             }
             else
             {
-                // Without config only the FollowCheckFail event is raised; the per-call fail
-                // callback is not.
+                // Without config the check fails: the per-call fail callback and FollowCheckFail.
                 Utils.InvokeAfterRealtimeRandom(() =>
                 {
+                    if (followCheckFailCallback != null) followCheckFailCallback(twitterUser);
                     if (FollowCheckFail != null) FollowCheckFail(twitterUser);
                 }, 0.2f, 0.5f);
             }

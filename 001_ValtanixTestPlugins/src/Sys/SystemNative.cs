@@ -28,14 +28,13 @@ namespace Valtanix.TestPlugins.Sys
         public void Initialize()
         {
             config = Core.Config.GetDeserializedPropertyTree<TestPluginsConfig>("testPlugins");
-            // Subscribed on every Initialize and never removed, since Deinitialize is empty;
-            // initializing twice raises BackFromBackground twice per resume.
+            // Subscribed on every Initialize and removed again by Deinitialize.
             Core.MonoBehaviourHost.ApplicationPause += MonoBehaviourHostOnApplicationPause;
         }
 
         public void Deinitialize()
         {
-
+            Core.MonoBehaviourHost.ApplicationPause -= MonoBehaviourHostOnApplicationPause;
         }
 
         public void CopyToClipboard(string text)
